@@ -1,0 +1,11 @@
+namespace APIUtils.Exceptions;
+
+public class XAuthTokenNotProvidedException : Exception
+{
+    /// <summary>
+    /// The header name is passed into the localized message template.
+    /// </summary>
+    public XAuthTokenNotProvidedException() : base(string.Format(Resource.XAuthTokenNotProvided, "X-AUTH-TOKEN"))
+    {
+    }
+}
