@@ -3,7 +3,7 @@ namespace APIUtils
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resource
+    internal partial class Resource
     {
         private static System.Resources.ResourceManager resourceMan;
 

@@ -105,6 +105,10 @@ public abstract class ApplicationSetupBase(string[] args, string apiName, string
 
     private ILogger? SetupWindowsEventLogger(ILoggingBuilder builder)
     {
+        // The Windows Event Log exists only on Windows; elsewhere startup logs go to the console.
+        if (!OperatingSystem.IsWindows())
+            return builder.Services.BuildServiceProvider().GetRequiredService<ILogger<ApplicationSetupBase>>();
+
         try
         {
             // Creating an event source needs elevated rights; without them a SecurityException is

@@ -5,7 +5,7 @@ namespace APIUtils.Xml;
 
 public static class XmlHelper
 {
-    public static string SerializeToXml<T>(T obj)
+    public static string SerializeToXml<T>(this T obj)
     {
         var xmlSerializer = new XmlSerializer(typeof(T));
         var xmlWriterSettings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true };

@@ -1,4 +1,3 @@
-using APIBionexo.Model.Base;
 using APIBionexo.ModelXml.Envio;
 using APIBionexo.Service.Interface;
 using APIUtils.Controllers;

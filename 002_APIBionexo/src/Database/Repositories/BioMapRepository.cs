@@ -11,6 +11,11 @@ namespace APIBionexo.Database.Repositories
     {
 		private EstoqueDbContext _context;
 
+		public BioMapRepository(EstoqueDbContext context) : base(context)
+		{
+			_context = context;
+		}
+
 		/// <summary>
 		/// Accepts either a numeric code or a description, and uses LIKE with the other column set
 		/// to "%" so it matches anything.

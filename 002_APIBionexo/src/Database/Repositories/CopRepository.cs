@@ -11,6 +11,11 @@ namespace APIBionexo.Database.Repositories
 	{
 		private EstoqueDbContext _context;
 
+		public CopRepository(EstoqueDbContext context) : base(context)
+		{
+			_context = context;
+		}
+
 		/// <summary>
 		/// Key is series plus number; returns null when there is no match.
 		/// </summary>

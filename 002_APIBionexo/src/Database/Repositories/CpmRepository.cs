@@ -11,6 +11,11 @@ namespace APIBionexo.Database.Repositories
 	{
 		private EstoqueDbContext _context;
 
+		public CpmRepository(EstoqueDbContext context) : base(context)
+		{
+			_context = context;
+		}
+
 		/// <summary>
 		/// The supplier code is compared exactly, with no trimming, unlike FicRepository.GetByKey.
 		/// </summary>

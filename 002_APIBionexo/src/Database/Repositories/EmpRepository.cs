@@ -11,6 +11,11 @@ namespace APIBionexo.Database.Repositories
 	{
 		private EmpresaDbContext _context;
 
+		public EmpRepository(EmpresaDbContext context) : base(context)
+		{
+			_context = context;
+		}
+
 		/// <summary>
 		/// Only companies linked to a supplier code qualify; the first match is taken when a CNPJ
 		/// repeats.

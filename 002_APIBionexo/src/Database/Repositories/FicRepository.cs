@@ -12,6 +12,11 @@ namespace APIBionexo.Database.Repositories
 	{
         private EstoqueDbContext _context;
 
+        public FicRepository(EstoqueDbContext context) : base(context)
+        {
+            _context = context;
+        }
+
         /// <summary>
         /// Total per supplier is the sum of price times quantity, for example 2 x 10.00 + 1 x 5.00
         /// = 25.00.

@@ -11,6 +11,11 @@ namespace APIBionexo.Database.Repositories
     {
         private EmpresaDbContext _context;
 
+        public FneRepository(EmpresaDbContext context) : base(context)
+        {
+            _context = context;
+        }
+
         /// <summary>
         /// Unlike the other repositories, database errors are not wrapped in BionexoSqlException
         /// here.

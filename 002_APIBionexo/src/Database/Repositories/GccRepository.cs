@@ -11,6 +11,11 @@ public class GccRepository : Repository<Models.Gcc>, IGccRepository
 {
     private readonly EmpresaDbContext _contextEmp;
 
+    public GccRepository(EmpresaDbContext context) : base(context)
+    {
+        _contextEmp = context;
+    }
+
     /// <summary>
     /// Returns only rows not logically deleted ("N") that have both a marketplace user and
     /// password; an empty list when none qualify.

@@ -11,6 +11,11 @@ public class IcpRepository : Repository<Models.Icp>, IIcpRepository
 {
     private readonly EstoqueDbContext _contextEst;
 
+    public IcpRepository(EstoqueDbContext context) : base(context)
+    {
+        _contextEst = context;
+    }
+
     /// <summary>
     /// Finds the item of quotation request (series, number) for a material; if several sequences
     /// share the material, FirstOrDefaultAsync returns one without defined order.

@@ -11,6 +11,11 @@ public class MatRepository : Repository<Models.Mat>, IMatRepository
 {
     private readonly EstoqueDbContext _cont;
 
+    public MatRepository(EstoqueDbContext context) : base(context)
+    {
+        _cont = context;
+    }
+
     /// <summary>
     /// A null matCod matches no row, so the result is null; logically deleted materials are
     /// excluded.
