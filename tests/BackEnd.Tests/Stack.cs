@@ -135,11 +135,14 @@ public sealed class Stack : IAsyncDisposable
 
     public async ValueTask DisposeAsync()
     {
-        Client?.Dispose();
-        if (App != null)
-            await App.DisposeAsync();
         foreach (var process in processes)
             process.Kill(true);
+        Client?.Dispose();
+        if (App != null)
+        {
+            await App.StopAsync();
+            await App.DisposeAsync();
+        }
         SqlConnection.ClearAllPools();
         Directory.Delete(Folder, true);
     }

@@ -11,7 +11,7 @@ public class BaseModel
     /// </summary>
     public JsonDocument ToJsonDocument()
     {
-        return JsonDocument.Parse(JsonSerializer.Serialize(this, JsonOptions));
+        return JsonDocument.Parse(JsonSerializer.Serialize(this, GetType(), JsonOptions));
     }
 
     /// <summary>
