@@ -1,3 +1,4 @@
+// Part of the SQL Server stand-in (see Program.cs): from the T-SQL that EF Core writes to SQLite.
 using System.Text;
 using System.Text.RegularExpressions;
 
