@@ -21,9 +21,7 @@ public static partial class SqlTranslator
             var c = sql[i];
             if (c == '\'' || c == '[' || c == '"')
             {
-                // A doubled quote closes and opens again, which splits the same way.
-                var end = sql.IndexOf(c == '[' ? ']' : c, i + 1);
-                end = end < 0 ? sql.Length - 1 : end;
+                var end = QuotedEnd(sql, i);
                 current.Append(sql, i, end - i + 1);
                 i = end;
             }
@@ -44,6 +42,16 @@ public static partial class SqlTranslator
         }
         statements.Add(current.ToString());
         return statements.Where(s => !string.IsNullOrWhiteSpace(s)).Select(s => s.Trim()).ToList();
+    }
+
+    /// <summary>
+    /// The index where the quoted text or bracketed name that opens at start closes (the last index
+    /// when it never does). A doubled quote closes and opens again, which ends at the same place.
+    /// </summary>
+    private static int QuotedEnd(string sql, int start)
+    {
+        var end = sql.IndexOf(sql[start] == '[' ? ']' : sql[start], start + 1);
+        return end < 0 ? sql.Length - 1 : end;
     }
 
     /// <summary>
@@ -133,8 +141,7 @@ public static partial class SqlTranslator
             var c = sql[i];
             if (c == '\'' || c == '[' || c == '"')
             {
-                var end = sql.IndexOf(c == '[' ? ']' : c, i + 1);
-                i = end < 0 ? sql.Length - 1 : end;
+                i = QuotedEnd(sql, i);
             }
             else if (c == '(')
             {
