@@ -57,6 +57,11 @@ public class DatabaseJobsTests(StackFixture fixture)
 
         var rows = await Stack.Sql("SELECT e.NWA_DESCRICAO, e.NWA_XML, r.NWA_DESCRICAO, r.NWA_XML, l.LWL_USR_LOGIN FROM LWL l JOIN NWA e ON e.NWA_ID = l.LWL_NWA_ID_ENVIO JOIN NWA r ON r.NWA_ID = l.LWL_NWA_ID_RETORNO WHERE l.LWL_ID = @p0", lwl.LwlId);
         Assert.Equal(new object?[] { "REQUEST", "<pedido/>", "RESPONSE", "<resposta/>", "USUARIO" }, rows.Single());
+
+        // Without an API name or login, the row is still saved.
+        lwl = await logger.InsertNwaLwl("http://servico/api", "GET", "", "");
+        await logger.Commit();
+        Assert.Equal("ALNORA", await Stack.Scalar("SELECT LWL_USR_LOGIN FROM LWL WHERE LWL_ID = @p0", lwl.LwlId));
     }
 
     [Fact]

@@ -1,6 +1,8 @@
+using System.Globalization;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Text.Json;
+using APIUtils.Database.Smart.Context;
 using APIUtils.Docgen;
 using APIUtils.ExtensionMethods;
 using APIUtils.Filters;
@@ -33,6 +35,13 @@ public class HelperTests
         Assert.Equal(42, json.GetIntOrNull("idade"));
         Assert.Null(json.GetIntOrNull("nome"));
         Assert.Equal([1, 2], json.GetIntArrayOrNull("notas"));
+
+        // A numeric string reads with a dot as its decimal separator on a server in Portuguese too.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+        using var medida = JsonDocument.Parse("""{"altura":"1.75"}""");
+        Assert.Equal(1.75, medida.GetDoubleOrNull("altura"));
+        CultureInfo.CurrentCulture = culture;
     }
 
     public class Item { public string? Codigo { get; set; } }
@@ -44,17 +53,21 @@ public class HelperTests
         public string? NomeCliente { get; set; }
         public Endereco? Endereco { get; set; }
         public Item[]? Itens { get; set; }
+        public List<Item>? Lista { get; set; }
+        public string[]? Etiquetas { get; set; }
     }
 
     [Fact]
     public void BaseModel_gives_camel_case_json_and_a_flattened_dictionary()
     {
-        var pedido = new Pedido { NomeCliente = "Ana", Endereco = new Endereco { Rua = "A" }, Itens = [new Item { Codigo = "x" }, new Item { Codigo = "y" }] };
+        var pedido = new Pedido { NomeCliente = "Ana", Endereco = new Endereco { Rua = "A" }, Itens = [new Item { Codigo = "x" }, new Item { Codigo = "y" }],
+            Lista = [new Item { Codigo = "z" }], Etiquetas = ["urgente"] };
 
         Assert.Equal("Ana", pedido.ToJsonDocument().RootElement.GetProperty("nomeCliente").GetString());
         Assert.Equal(new Dictionary<string, object>
         {
-            ["Pedido.NomeCliente"] = "Ana", ["Endereco.Rua"] = "A", ["Itens1.Codigo"] = "x", ["Itens2.Codigo"] = "y"
+            ["Pedido.NomeCliente"] = "Ana", ["Endereco.Rua"] = "A", ["Itens1.Codigo"] = "x", ["Itens2.Codigo"] = "y",
+            ["Lista1.Codigo"] = "z", ["Pedido.Etiquetas1"] = "urgente"
         }, pedido.ToDictionary());
     }
 
@@ -127,6 +140,9 @@ public class HelperTests
         Assert.Equal(typeof(string), services.Single().ImplementationType);
         Assert.Throws<ArgumentException>(() => services.AddScopedByType("Nao.Existe", typeof(string).AssemblyQualifiedName!));
         Assert.Throws<ArgumentException>(() => services.AddScopedByType(contract, typeof(HelperTests).AssemblyQualifiedName!));
+
+        services.AddDbContextByType(typeof(SmartDbContext).AssemblyQualifiedName!, _ => { });
+        Assert.Contains(services, service => service.ServiceType == typeof(SmartDbContext));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using APIUtils.CryptoUtils;
+using APIUtils.Exceptions;
 using APIUtils.JSONConverters;
 using APIUtils.Settings;
 
@@ -41,6 +42,7 @@ public class StartupTests(StackFixture fixture)
         var error = Assert.Throws<Exception>(() => Stack.BuildApi(Path.Combine(Stack.Folder, "mysql"), "MYSQL", "Server=x"));
 
         Assert.Equal("The database MYSQL is not supported.", error.Message);
+        Assert.DoesNotContain("segredo", new InvalidConnectionStringException("Server=x;Password=segredo").Message);
     }
 
     [Fact]

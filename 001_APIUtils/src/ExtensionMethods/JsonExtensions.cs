@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json;
 
 namespace APIUtils.ExtensionMethods
@@ -139,8 +140,8 @@ namespace APIUtils.ExtensionMethods
                 return null;
             }
 
-            // Numeric strings are parsed with the current culture, so a decimal separator can be
-            // read differently on different servers.
+            // Numeric strings are parsed with the invariant culture, as JSON numbers are, so a dot
+            // is the decimal separator on every server.
             if (value.ValueKind == JsonValueKind.Number)
             {
                 return value.GetDouble();
@@ -148,7 +149,7 @@ namespace APIUtils.ExtensionMethods
 
             if (value.ValueKind == JsonValueKind.String)
             {
-                if (double.TryParse(value.GetString()!, out var doubleValue))
+                if (double.TryParse(value.GetString()!, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var doubleValue))
                 {
                     return doubleValue;
                 }

@@ -48,15 +48,15 @@ public static class ServiceCollectionExtensions
             throw new ArgumentException($"Type '{dbContextClassName}' is not a valid DbContext.");
         }
 
-        // Get the AddDbContext method with a generic type
+        // Get the AddDbContext method with one generic type; its two lifetimes are optional
         var method = typeof(EntityFrameworkServiceCollectionExtensions)
-            .GetMethod("AddDbContext", [typeof(IServiceCollection), typeof(Action<DbContextOptionsBuilder>)])
+            .GetMethod("AddDbContext", 1, [typeof(IServiceCollection), typeof(Action<DbContextOptionsBuilder>), typeof(ServiceLifetime), typeof(ServiceLifetime)])
             ?? throw new InvalidOperationException("AddDbContext method not found.");
 
         // Create a generic method with the specific DbContext type
         var genericMethod = method.MakeGenericMethod(dbContextType);
 
-        // Invoke the method with the DbContext registration
-        genericMethod.Invoke(null, [services, optionsAction]);
+        // Invoke the method with the DbContext registration and the default lifetimes
+        genericMethod.Invoke(null, [services, optionsAction, ServiceLifetime.Scoped, ServiceLifetime.Scoped]);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Reflection;
 using System.Text.Json;
 
@@ -35,12 +36,15 @@ public class BaseModel
         object entity
     ) => entity
         .GetType()
-        .GetProperties(BindingFlags.Public | BindingFlags.Instance);
+        .GetProperties(BindingFlags.Public | BindingFlags.Instance)
+        .Where(prop => prop.GetIndexParameters().Length == 0)
+        .ToArray();
 
     /// <summary>
     /// Keys are "ClassName.Prop" at the top level and "Prefix.Prop" below it. For example, an array
-    /// property Items holding two objects yields keys starting with "Items1." and "Items2.". A
-    /// repeated key throws from Add.
+    /// or list property Items holding two objects yields keys starting with "Items1." and "Items2.",
+    /// and one holding two texts or numbers yields "ClassName.Items1" and "ClassName.Items2".
+    /// Indexers are skipped. A repeated key throws from Add.
     /// </summary>
     static Dictionary<string, dynamic?> ToComplexDictionary(
         object? entity,
@@ -56,16 +60,19 @@ public class BaseModel
         var properties = GetAllPublicInstanceProperties(entity);
         foreach (var prop in properties)
         {
-            // Array elements are numbered from 1, not 0.
-            if (prop.PropertyType.IsArray)
+            // Array and list elements are numbered from 1, not 0.
+            if (typeof(IList).IsAssignableFrom(prop.PropertyType))
             {
-                // This cast succeeds only for arrays of reference types; an int[] property throws
-                // here.
-                var arr = (object?[]?)prop.GetValue(entity);
+                var arr = (IList?)prop.GetValue(entity);
                 if (arr != null)
                 {
-                    for (int i = 0; i < arr.Length; i++)
+                    for (int i = 0; i < arr.Count; i++)
                     {
+                        if (arr[i] is string or ValueType)
+                        {
+                            dictionary.Add($"{(string.IsNullOrWhiteSpace(prefix) ? prop.ReflectedType!.Name : prefix)}.{prop.Name}{i + 1}", arr[i]);
+                            continue;
+                        }
                         position = string.IsNullOrWhiteSpace(prefix) ? $"{prop.Name}{i + 1}" : $"{prefix}.{prop.Name}{i + 1}";
                         foreach (var subitem in ToComplexDictionary(arr[i], position))
                         {

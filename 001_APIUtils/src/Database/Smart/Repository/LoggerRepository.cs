@@ -53,7 +53,7 @@ namespace APIUtils.Database.Smart.Repository
                 LwlMethod = method,
                 LwlGrSesId = 0,
                 LwlUsrLogin = login ?? "ALNORA",
-                LwlB2bPadrao = apiName
+                LwlB2bPadrao = apiName ?? string.Empty
             };
 
             bi.Lwls.Add(lwl);
