@@ -72,7 +72,7 @@ public class QuotationTests(StackFixture fixture)
     [Fact]
     public async Task RecebimentoColeta_answers_the_marketplace_status_codes()
     {
-        await Stack.Sql("INSERT INTO COP VALUES (4, 1, '1', 'P401'), (4, 2, '1', 'P402')");
+        await Stack.Sql("INSERT INTO COP VALUES (4, 1, '1', 'P401'), (4, 2, '1', 'P402'), (4, 3, '1', 'P403')");
         await Stack.Sql("INSERT INTO GCC VALUES ('02', 'N', 'comprador', 'senha-errada')");
 
         // 0: nothing new for the quotation.
@@ -86,6 +86,11 @@ public class QuotationTests(StackFixture fixture)
         Assert.Equal(HttpStatusCode.BadRequest, status);
         Assert.Equal("7", await Stack.Scalar("SELECT COP_BIONEXO_STATUS FROM COP WHERE COP_BIONEXO_PDC = 'P402'"));
 
+        // A company without an account fails before the call, and the quotation is not left at 3.
+        (status, _) = await Post("RecebimentoColeta?idEmpresa=XX&id=P403");
+        Assert.Equal(HttpStatusCode.BadRequest, status);
+        Assert.Equal("7", await Stack.Scalar("SELECT COP_BIONEXO_STATUS FROM COP WHERE COP_BIONEXO_PDC = 'P403'"));
+
         // -1: the marketplace could not process the request.
         await Stack.Sql("UPDATE COP SET COP_BIONEXO_STATUS = '1' WHERE COP_SERIE = 4");
         using var scope = Stack.App.Services.CreateScope();
@@ -93,6 +98,19 @@ public class QuotationTests(StackFixture fixture)
             scope.ServiceProvider.GetRequiredService<IRetornoWsService>().LerXml("P401", "<return>-1;2026-12-14 10:00:00;Layout inválido</return>"));
         Assert.Contains("Layout inválido", error.Message);
         Assert.Equal("7", await Stack.Scalar("SELECT COP_BIONEXO_STATUS FROM COP WHERE COP_BIONEXO_PDC = 'P401'"));
+    }
+
+    [Fact]
+    public async Task RecebimentoColeta_splits_the_payment_into_installments_adding_up_to_100()
+    {
+        await Stack.Sql("INSERT INTO COP VALUES (7, 700, '1', 'P700')");
+        await Stack.Sql("INSERT INTO ICP VALUES (7, 700, 1, 10, 5, 1)");
+        Stack.WriteAnswers("P700", "7.700", "33", "22.222.222/0001-22");
+
+        await Post("RecebimentoColeta?idEmpresa=01&id=P700");
+
+        var percs = await Stack.Sql("SELECT CPM_PERC FROM CPM WHERE CPM_COP_SERIE = 7 AND CPM_FNE_COD = 'F1' ORDER BY CPM_DTHR");
+        Assert.Equal([33m, 33m, 34m], percs.Select(row => (decimal)row[0]!));
     }
 
     [Fact]

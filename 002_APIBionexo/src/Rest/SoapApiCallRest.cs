@@ -19,10 +19,10 @@ namespace APIBionexo.Rest
             string responseBody = string.Empty;
             try
             {
-                StringContent content = new(xml, Encoding.UTF8, "text/xml");
-                // A new client is created on every call.
-                HttpClient httpClient = new();
-                HttpResponseMessage response = await httpClient.PostAsync(endpointUrl, content);
+                using StringContent content = new(xml, Encoding.UTF8, "text/xml");
+                // A new client is created on every call and disposed with its response after it.
+                using HttpClient httpClient = new();
+                using HttpResponseMessage response = await httpClient.PostAsync(endpointUrl, content);
                 // The body is read before the status check so that an HTTP error message can
                 // include what the server returned.
                 responseBody = await response.Content.ReadAsStringAsync();

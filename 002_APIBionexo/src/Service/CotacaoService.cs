@@ -129,7 +129,7 @@ namespace APIBionexo.Service
 
         private void GerarCpm(List<BioMap> bioMaps)
         {
-            double percValor = Math.Round((double)1 / bioMaps.Count, 2) * 100;
+            decimal percValor = Math.Round(1m / bioMaps.Count, 2) * 100;
             DateTime cpmDthr = DateTime.Now;
             if (bioMaps.Count > 1)
             {
@@ -152,7 +152,8 @@ namespace APIBionexo.Service
                         CpmDthr = cpmDthr,
                         CpmQtDias = cpmQtDias,
                         CpmTipoDiasData = "Q",
-                        CpmPerc = Convert.ToDecimal(percValor),
+                        // The last installment takes what the rounding leaves, so they add up to 100%.
+                        CpmPerc = bioMapItem == bioMaps[^1] ? 100 - percValor * (bioMaps.Count - 1) : percValor,
                         CpmValor = 0,
                         CpmTipo = cpmTipo
                     };

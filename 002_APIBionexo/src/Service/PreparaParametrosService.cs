@@ -34,19 +34,29 @@ namespace APIBionexo.Service
             // id this does nothing.
             await statusService.AtualizaByPdc(id, "3");
 
-            string url = await iniBionexoService.GetUrlWs();
-            // "WEG" goes as the operation and its first two letters form the layout, giving for
-            // example "LAYOUT=WE;ID=123;ISO=1".
-            string lay = "WEG";
-            string layout = lay[..2];
-            string parametro = $"LAYOUT={layout};";
-            if (!string.IsNullOrEmpty(id))
+            try
             {
-                parametro += $"ID={id};";
+                string url = await iniBionexoService.GetUrlWs();
+                // "WEG" goes as the operation and its first two letters form the layout, giving for
+                // example "LAYOUT=WE;ID=123;ISO=1".
+                string lay = "WEG";
+                string layout = lay[..2];
+                string parametro = $"LAYOUT={layout};";
+                if (!string.IsNullOrEmpty(id))
+                {
+                    parametro += $"ID={id};";
+                }
+                parametro += "ISO=1";
+                BionexoResponse retornoWs = await sendReceiveService.ReceiveFromWs(codigoEmpresa, id, url, lay, parametro);
+                return retornoWs;
             }
-            parametro += "ISO=1";
-            BionexoResponse retornoWs = await sendReceiveService.ReceiveFromWs(codigoEmpresa, id, url, lay, parametro);
-            return retornoWs;
+            catch
+            {
+                // A failed fetch ends at status 7, as a failed import does, so the request is not
+                // left at 3 and can be fetched again.
+                await statusService.AtualizaByPdc(id, "7");
+                throw;
+            }
         }
     }
 }
