@@ -26,7 +26,7 @@ namespace APIUtils.CryptoUtils
             // Cuts the Base64 text into 4-character chunks. Base64 length is a multiple of 4, so
             // every chunk is full. Example: "abcd" → "YWJjZA==" → ["YWJj", "ZA=="].
             var separatedArray = base64.Select((c, i) => i % 4 == 0
-                ? base64.Substring(i, Math.Min(4, base64.Length - i)) ?? ""
+                ? base64.Substring(i, Math.Min(4, base64.Length - i))
                 : null).Where(w => w != null).ToArray();
 
             var list = new List<string>();
@@ -78,8 +78,7 @@ namespace APIUtils.CryptoUtils
             var separatedArrayOk = list.ToArray();
             var separatedStringOk = String.Join("", separatedArrayOk);
 
-            var decrypted = Encoding.UTF8.GetString(Convert.FromBase64String(separatedStringOk));
-            return decrypted;
+            return Encoding.UTF8.GetString(Convert.FromBase64String(separatedStringOk));
         }
     }
 }

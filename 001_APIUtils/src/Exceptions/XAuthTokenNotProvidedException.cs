@@ -1,3 +1,5 @@
+using APIUtils.Constants;
+
 namespace APIUtils.Exceptions;
 
 public class XAuthTokenNotProvidedException : Exception
@@ -5,7 +7,7 @@ public class XAuthTokenNotProvidedException : Exception
     /// <summary>
     /// The header name is passed into the localized message template.
     /// </summary>
-    public XAuthTokenNotProvidedException() : base(string.Format(Resource.XAuthTokenNotProvided, "X-AUTH-TOKEN"))
+    public XAuthTokenNotProvidedException() : base(string.Format(Resource.XAuthTokenNotProvided, RequestParamNames.XAuthToken))
     {
     }
 }

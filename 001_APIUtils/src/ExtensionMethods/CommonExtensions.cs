@@ -9,15 +9,12 @@ public static class CommonExtensions
     public static int DecimalToInt(this decimal valor, int decimais)
     {
         var fator = Convert.ToInt32("1".PadRight(decimais + 1, '0'));
-        var valorInteger = Convert.ToInt32(valor * fator);
-        return valorInteger;
+        return Convert.ToInt32(valor * fator);
     }
 
     public static string Truncate(this string valor, int tamanho)
     {
-        valor = valor.Length > tamanho ? valor[..tamanho] : valor;
-
-        return valor;
+        return valor.Length > tamanho ? valor[..tamanho] : valor;
     }
 
     /// <summary>
@@ -34,7 +31,7 @@ public static class CommonExtensions
         var today = DateTime.Today;
         var age = today.Year - birthDate.Value.Year;
 
-        if ((birthDate?.Date ?? DateTime.MaxValue) > today.AddYears(-age))
+        if (birthDate.Value.Date > today.AddYears(-age))
         {
             age--;
         }

@@ -41,12 +41,12 @@ public sealed class PowerBuilder
     public int GetResultInt(string varname)
     {
         // Throws if the returned text is not an integer.
-        return int.Parse(GetResultString(varname)?.Trim()!);
+        return int.Parse(GetResultString(varname).Trim());
     }
 
     public decimal GetResultDecimal(string varname)
     {
-        return Convert.ToDecimal(GetResultString(varname)?.Trim()!);
+        return Convert.ToDecimal(GetResultString(varname).Trim());
     }
 
     /// <summary>
@@ -55,7 +55,7 @@ public sealed class PowerBuilder
     /// </summary>
     public bool Success()
     {
-        var str = GetResultString("objRet")?.Trim();
+        var str = GetResultString("objRet").Trim();
         if (bool.TryParse(str, out var success))
         {
             return success;
@@ -152,7 +152,7 @@ public sealed class PowerBuilder
         get
         {
             comObjectSingleton ??= Activator.CreateInstance(COMObjectType)!;
-            return comObjectSingleton!;
+            return comObjectSingleton;
         }
     }
 

@@ -43,8 +43,7 @@ public class ApiResponse
     public ApiResponse(HttpResponse response, int statusCode, string? message, string detail)
     {
         SetCommonFields(response, statusCode, message);
-        var detailsList = new List<string> { detail };
-        Detalhes = detailsList;
+        Detalhes = new List<string> { detail };
         Resultado = null;
     }
 
@@ -58,8 +57,7 @@ public class ApiResponse
     public ApiResponse(HttpResponse response, int statusCode, string? message, string detail, object result)
     {
         SetCommonFields(response, statusCode, message);
-        var detailsList = new List<string> { detail };
-        Detalhes = detailsList;
+        Detalhes = new List<string> { detail };
         Resultado = result;
     }
 

@@ -6,11 +6,11 @@ namespace APIUtils.Database.Smart.Repository
 {
     public class LoggerRepository : ILoggerRepository
     {
-        private SmartDbContext bi;
+        private SmartDbContext db;
 
         public LoggerRepository(SmartDbContext db)
         {
-            bi = db;
+            this.db = db;
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace APIUtils.Database.Smart.Repository
         /// </summary>
         public async Task<Lwl> InsertNwaLwl(string url, string method, string requestBody, string responseBody, string? apiName = null, string? login = null)
         {
-            CntRepository cntRepository = new(bi);
+            CntRepository cntRepository = new(db);
 
             var nwaEnvioId = await cntRepository.GenerateNext("NWA", 0);
             var nwaEnvio = new Nwa
@@ -38,9 +38,9 @@ namespace APIUtils.Database.Smart.Repository
                 NwaXml = responseBody
             };
 
-            bi.Nwas.Add(nwaEnvio);
-            bi.Nwas.Add(nwaRetorno);
-            await bi.SaveChangesAsync();
+            db.Nwas.Add(nwaEnvio);
+            db.Nwas.Add(nwaRetorno);
+            await db.SaveChangesAsync();
 
             var lwlId = await cntRepository.GenerateNext("LWL", 0);
             var lwl = new Lwl
@@ -56,13 +56,13 @@ namespace APIUtils.Database.Smart.Repository
                 LwlB2bPadrao = apiName ?? string.Empty
             };
 
-            bi.Lwls.Add(lwl);
+            db.Lwls.Add(lwl);
             return lwl;
         }
 
         public async Task Commit()
         {
-            await bi.SaveChangesAsync();
+            await db.SaveChangesAsync();
         }
     }
 }

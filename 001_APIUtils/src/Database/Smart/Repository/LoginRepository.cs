@@ -23,8 +23,7 @@ public class LoginRepository : ILoginRepository
     {
         try
         {
-            var entity = await db.Logins.FindAsync(token);
-            return entity;
+            return await db.Logins.FindAsync(token);
         }
         catch (DbUpdateException ex)
         {
