@@ -1,6 +1,7 @@
 using APIBionexo.Exceptions;
 using APIBionexo.Properties;
 using APIBionexo.Service.Interface;
+using APIBionexo.Util;
 using APIUtils.Settings;
 
 namespace APIBionexo.Service
@@ -16,7 +17,7 @@ namespace APIBionexo.Service
         /// </summary>
         private async Task<int> GetAmbiente()
         {
-            return await iniService.FindIntBySectionAndKey(sessao, "BIOAMB", 1);
+            return await iniService.FindIntBySectionAndKey(sessao, "BIOAMB", (int)EnumBionexo.Conexao.Homologacao);
         }
 
         /// <inheritdoc />
@@ -26,7 +27,7 @@ namespace APIBionexo.Service
             // has to be configured.
             string iniWs = "BIOWSHOM";
             int ambienteWs = await GetAmbiente();
-            if (ambienteWs == 2)
+            if (ambienteWs == (int)EnumBionexo.Conexao.Producao)
             {
                 iniWs = "BIOWSPRO";
             }

@@ -1,6 +1,7 @@
 using APIBionexo.Model;
 using APIBionexo.ModelXml.Envio;
 using APIBionexo.Service.Interface;
+using APIBionexo.Util;
 
 namespace APIBionexo.Service
 {
@@ -11,9 +12,8 @@ namespace APIBionexo.Service
         public async Task<BionexoResponse> EnviaPedidoCotacao(string codigoEmpresa, Pedido dados)
         {
             string url = await iniBionexoService.GetUrlWs();
-            string id = await iniBionexoService.GetOperacao();
-            BionexoResponse retornoWs = await sendReceiveService.SendToWs(codigoEmpresa, url, id, dados);
-            return retornoWs;
+            string operacao = await iniBionexoService.GetOperacao();
+            return await sendReceiveService.SendToWs(codigoEmpresa, url, operacao, dados);
         }
 
         /// <inheritdoc />
@@ -32,7 +32,7 @@ namespace APIBionexo.Service
             }
             // Status 3 marks the request as being fetched before the call is made; with an empty
             // id this does nothing.
-            await statusService.AtualizaByPdc(id, "3");
+            await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoBuscandoRequisicaoApi);
 
             try
             {
@@ -47,14 +47,13 @@ namespace APIBionexo.Service
                     parametro += $"ID={id};";
                 }
                 parametro += "ISO=1";
-                BionexoResponse retornoWs = await sendReceiveService.ReceiveFromWs(codigoEmpresa, id, url, lay, parametro);
-                return retornoWs;
+                return await sendReceiveService.ReceiveFromWs(codigoEmpresa, id, url, lay, parametro);
             }
             catch
             {
                 // A failed fetch ends at status 7, as a failed import does, so the request is not
                 // left at 3 and can be fetched again.
-                await statusService.AtualizaByPdc(id, "7");
+                await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoErro);
                 throw;
             }
         }

@@ -45,27 +45,27 @@ namespace APIBionexo.Service
                 _ = result.Length > 1 ? result[1].Trim() : throw new XmlBionexoException(string.Format(Resources.ValorNaoEncontrado, "Data"));
                 string retorno = result.Length > 2 ? result[2].Trim() : throw new XmlBionexoException(string.Format(Resources.ValorNaoEncontrado, "Retorno"));
 
-                bool flag = true;
+                bool haNovasCotacoes = true;
                 switch (status)
                 {
                     // Codes -1 and -2 set the request to status 7 before throwing, so the failure
                     // stays recorded.
-                    case -1:
-                        await statusService.AtualizaByPdc(id, "7");
+                    case (int)EnumBionexo.Status.ErroProcessamento:
+                        await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoErro);
                         throw new XmlBionexoException(string.Format(Resources.ErroProcessarXmlRetornoBionexo, retorno));
-                    case -2:
-                        await statusService.AtualizaByPdc(id, "7");
+                    case (int)EnumBionexo.Status.ErroRetorno:
+                        await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoErro);
                         throw new XmlBionexoException(string.Format(Resources.ErroRetornoWsBionexo, retorno));
                     // Code 0 means nothing new: status 5 is set and the caller is told to stop
                     // polling.
-                    case 0:
-                        await statusService.AtualizaByPdc(id, "5");
+                    case (int)EnumBionexo.Status.SemNovasCotacoes:
+                        await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoSemItens);
                         response.Obs.Add(Resources.SemNovasImportacoes);
                         response.ContinuaRequisicao = false;
-                        flag = false;
+                        haNovasCotacoes = false;
                         break;
                 }
-                if (flag)
+                if (haNovasCotacoes)
                 {
                     try
                     {
@@ -75,21 +75,21 @@ namespace APIBionexo.Service
                         retorno = HttpUtility.HtmlDecode(retorno);
                         using TextReader xmlReader = new StringReader(retorno);
 
-                        Respostas? assetsList = xmlSerializer.Deserialize(xmlReader) as Respostas;
-                        await PercorreItens(assetsList);
+                        Respostas? respostas = xmlSerializer.Deserialize(xmlReader) as Respostas;
+                        await PercorreItens(respostas);
                     }
                     catch (InvalidOperationException)
                     {
                         // Pending item changes are dropped so a half-done import is not saved by a
                         // later commit.
                         cpmRepository.Clear();
-                        await statusService.AtualizaByPdc(id, "7");
+                        await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoErro);
                         throw new InvalidOperationException(Resources.DeserializacaoNaoCompletada);
                     }
                     catch (Exception e)
                     {
                         cpmRepository.Clear();
-                        await statusService.AtualizaByPdc(id, "7");
+                        await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoErro);
                         throw new XmlBionexoException(string.Format(Resources.ErroRetornoWsBionexo, e.Message));
                     }
                 }
@@ -113,7 +113,7 @@ namespace APIBionexo.Service
             int copSerie = int.Parse(idParts[0].Trim());
             int copNum = int.Parse(idParts[1].Trim());
             // Status 4 is set on the request before any item is imported.
-            await statusService.AtualizaStatusCopByKey(copSerie, copNum, "4");
+            await statusService.AtualizaStatusCopByKey(copSerie, copNum, EnumBionexo.StatusImportacaoProcessando);
 
             bool retorno = true;
             string erro = string.Empty;
@@ -177,7 +177,7 @@ namespace APIBionexo.Service
 
         private async Task AtualizaStatusCop(int serie, int num, bool retorno)
         {
-            string status = retorno ? "6" : "7";
+            string status = retorno ? EnumBionexo.StatusImportacaoSucesso : EnumBionexo.StatusImportacaoErro;
             await statusService.AtualizaStatusCopByKey(serie, num, status);
         }
 

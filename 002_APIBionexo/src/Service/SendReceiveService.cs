@@ -5,6 +5,7 @@ using APIBionexo.ModelXml.Envio;
 using APIBionexo.Properties;
 using APIBionexo.Rest;
 using APIBionexo.Service.Interface;
+using APIBionexo.Util;
 
 namespace APIBionexo.Service
 {
@@ -30,7 +31,7 @@ namespace APIBionexo.Service
 
             // Status 1 is set before the operation is checked, so an invalid operation still
             // leaves the request at 1.
-            await statusService.AtualizaStatusCopByPedido(pedido, "1");
+            await statusService.AtualizaStatusCopByPedido(pedido, EnumBionexo.StatusImportacaoEnviado);
 
             // Only WAS and WASE are accepted for sending; any other value throws without
             // contacting the service.
@@ -54,7 +55,7 @@ namespace APIBionexo.Service
 
             // Status 4 is set only after a non-empty reply, since SendXml throws on an empty body.
             string retornoApi = await SendXml(parametro);
-            await statusService.AtualizaByPdc(id, "4");
+            await statusService.AtualizaByPdc(id, EnumBionexo.StatusImportacaoProcessando);
             return await retornoWsService.LerXml(id, retornoApi);
         }
 

@@ -3,6 +3,7 @@ using APIBionexo.Exceptions;
 using APIBionexo.ModelXml.Envio;
 using APIBionexo.Properties;
 using APIBionexo.Service.Interface;
+using APIBionexo.Util;
 
 namespace APIBionexo.Service
 {
@@ -58,7 +59,7 @@ namespace APIBionexo.Service
 		    if (cop != null)
 		    {
                 // Statuses 3 and 4 mean a fetch or import is already running for this request.
-                if (cop.CopBionexoStatus == "4" || cop.CopBionexoStatus == "3")
+                if (cop.CopBionexoStatus == EnumBionexo.StatusImportacaoProcessando || cop.CopBionexoStatus == EnumBionexo.StatusImportacaoBuscandoRequisicaoApi)
 		        {
 					return false;
 				}
