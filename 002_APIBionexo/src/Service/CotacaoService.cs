@@ -5,6 +5,7 @@ using APIBionexo.Exceptions;
 using APIBionexo.Model;
 using APIBionexo.ModelXml.Retorno;
 using APIBionexo.Service.Interface;
+using APIUtils.Constants;
 using APIUtils.Exceptions;
 
 namespace APIBionexo.Service
@@ -148,7 +149,7 @@ namespace APIBionexo.Service
                     {
                         CpmCopSerie = copSerie,
                         CpmCopNum = copNum,
-                        CpmFneCod = idFornecedor ?? "",
+                        CpmFneCod = idFornecedor,
                         CpmDthr = cpmDthr,
                         CpmQtDias = cpmQtDias,
                         CpmTipoDiasData = "Q",
@@ -226,12 +227,12 @@ namespace APIBionexo.Service
                 {
                     FicCopSerie = copSerie,
                     FicCopNum = copNum,
-                    FicFneCod = idFornecedor.Trim() ?? "",
+                    FicFneCod = idFornecedor.Trim(),
                     FicIcpSeq = icp.IcpSeq,
                     FicId = 0,
                     FicMatCod = icp.IcpMatCod,
                     FicFatorConv = icp.IcpFatorConv,
-                    FicDelLogica = "N"
+                    FicDelLogica = BooleanChar.False
                 };
             }
 

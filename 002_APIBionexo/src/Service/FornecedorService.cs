@@ -4,6 +4,7 @@ using APIBionexo.Model;
 using APIBionexo.ModelXml.Retorno;
 using APIBionexo.Service.Interface;
 using APIBionexo.Util;
+using APIUtils.Constants;
 using APIUtils.Database.Smart.Repository;
 
 namespace APIBionexo.Service
@@ -69,7 +70,7 @@ namespace APIBionexo.Service
                 FneNomeFantasia = fornecedor.Razao_Social,
                 FneStatus = "A",
                 FneTipo = "FO",
-                FneDelLogica = "N"
+                FneDelLogica = BooleanChar.False
             };
             fneRepository.Add(fne);
             await fneRepository.Commit();

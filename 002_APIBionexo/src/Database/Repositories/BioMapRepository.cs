@@ -37,11 +37,9 @@ namespace APIBionexo.Database.Repositories
 					descPag = "%";
 				}
 
-				var by = await _context.BioMaps
+				return await _context.BioMaps
 					.Where(b => EF.Functions.Like(b.BioMapDescPag, descPag) && EF.Functions.Like(b.BioMapCodPagAlfa, codigoPag))
 					.ToListAsync();
-
-				return by;
 			}
 			catch (Exception e)
 			{

@@ -23,11 +23,9 @@ namespace APIBionexo.Database.Repositories
 		{
 			try
 			{
-				var by = await _context.Cops
+				return await _context.Cops
 					.Where(cop => cop.CopSerie == copSerie && cop.CopNum == copNum)
 					.FirstOrDefaultAsync();
-
-				return by;
 			}
 			catch (Exception e)
 			{
@@ -42,11 +40,9 @@ namespace APIBionexo.Database.Repositories
 		{
 			try
 			{
-				var by = await _context.Cops
+				return await _context.Cops
 					.Where(cop => cop.CopBionexoPdc == pdc)
 					.FirstOrDefaultAsync();
-
-				return by;
 			}
 			catch (Exception e)
 			{

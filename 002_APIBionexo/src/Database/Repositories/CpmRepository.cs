@@ -23,11 +23,9 @@ namespace APIBionexo.Database.Repositories
         {
 			try
 			{
-				var by = await _context.Cpms
+				return await _context.Cpms
 					.Where(c => c.CpmCopSerie == copSerie && c.CpmCopNum == copNum && c.CpmFneCod == fneCod)
 					.ToListAsync();
-
-				return by;
 			}
 			catch (Exception e)
 			{

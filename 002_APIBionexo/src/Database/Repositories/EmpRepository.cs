@@ -24,11 +24,9 @@ namespace APIBionexo.Database.Repositories
 		{
 			try
 			{
-				var by = await _context.Emps
+				return await _context.Emps
 					.Where(e => e.EmpCgc == cnpj && e.EmpFneCod != null)
 					.FirstOrDefaultAsync();
-
-				return by;
 			}
 			catch (Exception e)
 			{

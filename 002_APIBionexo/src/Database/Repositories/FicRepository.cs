@@ -50,11 +50,9 @@ namespace APIBionexo.Database.Repositories
         {
             try
             {
-                var by = await _context.Fics
+                return await _context.Fics
                     .Where(f => f.FicCopSerie == copSerie && f.FicCopNum == copNum && f.FicFneCod == fneCod.Trim() && f.FicIcpSeq == icpSeq && f.FicId == 0)
                     .FirstOrDefaultAsync();
-
-                return by;
             }
             catch (Exception e)
             {
@@ -69,11 +67,9 @@ namespace APIBionexo.Database.Repositories
         {
             try
             {
-                var by = await _context.Fics
+                return await _context.Fics
                     .Where(f => f.FicCopSerie == copSerie && f.FicCopNum == copNum && f.FicFneCod == fneCod && f.FicAftSerie == null)
                     .ToListAsync();
-
-                return by;
             }
             catch (Exception e)
             {

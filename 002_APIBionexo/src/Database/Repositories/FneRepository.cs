@@ -22,11 +22,9 @@ namespace APIBionexo.Database.Repositories
         /// </summary>
         public async Task<Fne?> BuscaFneByKey(string fneCod)
         {
-            var by = await _context.Fnes
+            return await _context.Fnes
                 .Where(f => f.FneCod == fneCod)
                 .FirstOrDefaultAsync();
-
-            return by;
         }
     }
 }

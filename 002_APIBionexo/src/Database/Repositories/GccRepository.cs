@@ -2,6 +2,7 @@ using APIBionexo.Database.Models;
 using APIBionexo.Database.Repositories.Interface;
 using APIBionexo.Database.SmartContexto;
 using APIBionexo.Exceptions;
+using APIUtils.Constants;
 using Microsoft.EntityFrameworkCore;
 using APIUtils.ExtensionMethods;
 
@@ -24,13 +25,11 @@ public class GccRepository : Repository<Models.Gcc>, IGccRepository
     {
         try
         {
-            var lista = await _contextEmp.Gccs
-                .Where(g => g.GccDelLogica == "N"
+            return await _contextEmp.Gccs
+                .Where(g => g.GccDelLogica == BooleanChar.False
                             && !string.IsNullOrEmpty(g.GccBionexoUser)
                             && !string.IsNullOrEmpty(g.GccBionexoPassword))
                 .ToListAsync();
-
-            return lista;
         }
         catch (Exception e)
         {
@@ -45,10 +44,8 @@ public class GccRepository : Repository<Models.Gcc>, IGccRepository
     {
         try
         {
-            var repository = await _contextEmp.Gccs
+            return await _contextEmp.Gccs
                 .FirstOrDefaultAsync(e => e.GccCod == id);
-
-            return repository;
         }
         catch (Exception e)
         {

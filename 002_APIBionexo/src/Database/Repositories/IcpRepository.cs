@@ -25,11 +25,9 @@ public class IcpRepository : Repository<Models.Icp>, IIcpRepository
         try
         {
             // No ordering is applied, so which match is returned is up to the database.
-            var repository = await _contextEst.Icps
+            return await _contextEst.Icps
                 .Where(icp => icp.IcpCopSerie == copSerie && icp.IcpCopNum == copNum && icp.IcpMatCod == matCod)
                 .FirstOrDefaultAsync();
-
-            return repository;
         }
         catch (Exception e)
         {

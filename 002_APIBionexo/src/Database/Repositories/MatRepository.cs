@@ -2,6 +2,7 @@ using APIBionexo.Database.Models;
 using APIBionexo.Database.Repositories.Interface;
 using APIBionexo.Database.SmartContexto;
 using APIBionexo.Exceptions;
+using APIUtils.Constants;
 using Microsoft.EntityFrameworkCore;
 using APIUtils.ExtensionMethods;
 
@@ -24,11 +25,9 @@ public class MatRepository : Repository<Models.Mat>, IMatRepository
     {
         try
         {
-            var repository = await _cont.Mats
-                .Where(mat => mat.MatCod == matCod && mat.MatDelLogica == "N")
+            return await _cont.Mats
+                .Where(mat => mat.MatCod == matCod && mat.MatDelLogica == BooleanChar.False)
                 .FirstOrDefaultAsync();
-
-            return repository;
         }
         catch (Exception e)
         {
@@ -44,10 +43,9 @@ public class MatRepository : Repository<Models.Mat>, IMatRepository
     {
         try
         {
-            var repository = await _cont.Mats
-                .Where(mat => mat.MatCodBionexo == matCodBionexo && mat.MatDelLogica == "N")
+            return await _cont.Mats
+                .Where(mat => mat.MatCodBionexo == matCodBionexo && mat.MatDelLogica == BooleanChar.False)
                 .FirstOrDefaultAsync();
-            return repository;
         }
         catch (Exception e)
         {
