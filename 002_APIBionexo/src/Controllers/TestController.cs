@@ -19,7 +19,7 @@ namespace APIBionexo.Controllers
         public ApiResponse Teste()
         {
             // Fixed 200 reply with no data access, usable as a liveness check.
-            return new ApiResponse(Response, 200, "OK!");
+            return new ApiResponse(Response, StatusCodes.Status200OK, "OK!");
         }
     }
 }

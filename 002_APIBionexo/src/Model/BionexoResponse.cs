@@ -18,7 +18,7 @@ namespace APIBionexo.Model
 		/// </summary>
 		public List<string> Obs { get; set; } = [];
         /// <summary>
-        /// Quando é false a plicação não precisará continuar requisitando WEG para o IBionexoService
+        /// Quando é false a plicação não precisará continuar requisitando WEG para o IPreparaParametrosService
         /// </summary>
         public bool ContinuaRequisicao { get; set; } = true;
 	}

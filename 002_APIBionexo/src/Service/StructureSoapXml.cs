@@ -16,7 +16,7 @@ namespace APIBionexo.Service
 
 		public string CreateXml(ParametrosPostModel parametrosPostModel, Pedido? pedido)
 		{
-			StringBuilder xml_header = new();
+			StringBuilder envelope = new();
 			string xmlEnvio = pedido == null ? string.Empty : pedido.SerializeToXml();
 			// Define as opções de serialização do XmlWriter
 			XmlWriterSettings settings = new()
@@ -26,7 +26,7 @@ namespace APIBionexo.Service
 				NewLineHandling = NewLineHandling.None,
 				OmitXmlDeclaration = true
 			};
-			using (XmlWriter writer = XmlWriter.Create(xml_header, settings))
+			using (XmlWriter writer = XmlWriter.Create(envelope, settings))
 			{
 				// Escrevendo o elemento Envelope com o prefixo
 				writer.WriteStartElement(prefixSoapEnv, "Envelope", AppSettings.GetString("UrlSoapEnvelope"));
@@ -74,8 +74,7 @@ namespace APIBionexo.Service
 
 			// Line breaks are stripped so the envelope goes as one line, while indentation spaces
 			// between elements remain.
-			string xml = xml_header.ToString().Replace("\r\n", "").Replace("\n", "");
-			return xml;
+			return envelope.ToString().Replace("\r\n", "").Replace("\n", "");
 		}
 	}
 }
