@@ -60,6 +60,7 @@ public class BaseModel
         var properties = GetAllPublicInstanceProperties(entity);
         foreach (var prop in properties)
         {
+            var classname = string.IsNullOrWhiteSpace(prefix) ? prop.ReflectedType!.Name : prefix;
             // Array and list elements are numbered from 1, not 0.
             if (typeof(IList).IsAssignableFrom(prop.PropertyType))
             {
@@ -70,7 +71,7 @@ public class BaseModel
                     {
                         if (arr[i] is string or ValueType)
                         {
-                            dictionary.Add($"{(string.IsNullOrWhiteSpace(prefix) ? prop.ReflectedType!.Name : prefix)}.{prop.Name}{i + 1}", arr[i]);
+                            dictionary.Add($"{classname}.{prop.Name}{i + 1}", arr[i]);
                             continue;
                         }
                         position = string.IsNullOrWhiteSpace(prefix) ? $"{prop.Name}{i + 1}" : $"{prefix}.{prop.Name}{i + 1}";
@@ -93,7 +94,6 @@ public class BaseModel
             {
                 // A null nested object contributes no keys at all, because the recursive call
                 // returns an empty dictionary.
-                var classname = string.IsNullOrWhiteSpace(prefix) ? prop.ReflectedType!.Name : prefix;
                 dictionary.Add($"{classname}.{prop.Name}", prop.GetValue(entity));
             }
         }
